@@ -1,0 +1,12 @@
+using System;
+
+namespace A
+{
+    internal class AssemblyInfoAttribute : System.Attribute
+    {
+
+        public AssemblyInfoAttribute(string str)
+        {
+        }
+    }
+}
