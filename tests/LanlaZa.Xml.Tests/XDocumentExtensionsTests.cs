@@ -32,7 +32,7 @@ namespace LanlaZa.Xml.Tests
         {
             Assert.Equal("xy", Document.SelectElementValue("//name"));
             Assert.Null(Document.SelectElementValue("//missing"));
-            Assert.Equal(1.5, Document.SelectElementValue("//count", new CultureInfo("de-DE")));
+            Assert.Equal(1.5, Document.SelectElementValue("//count", new NumberFormatInfo { NumberDecimalSeparator = "," }));
             Assert.Null(Document.SelectElementValue("//count", CultureInfo.InvariantCulture));
             Assert.Null(Document.SelectElementValue("//missing", CultureInfo.InvariantCulture));
         }
