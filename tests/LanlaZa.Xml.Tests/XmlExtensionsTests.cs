@@ -115,6 +115,10 @@ namespace LanlaZa.Xml.Tests
                 Assert.Equal(2, Read.Count);
                 File.WriteAllText(Path, "<Other/>");
                 Assert.Throws<InvalidOperationException>(() => XmlExtensions.DeserializeFromFile<Item>(Path));
+                // A failed read or write must not leave the file open.
+                new FileStream(Path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+                Assert.Throws<InvalidOperationException>(() => XmlExtensions.SerializeToFile(new object[] { new Item() }, Path));
+                new FileStream(Path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
             }
             finally
             {

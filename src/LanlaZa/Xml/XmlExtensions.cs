@@ -313,9 +313,8 @@ namespace LanlaZa.Xml
             // its own members.
             XmlSerializer Serializer = new XmlSerializer(value.GetType());
             // StreamWriter overwrites any existing file at path.
-            TextWriter Writer = new StreamWriter(path);
-            Serializer.Serialize(Writer, value);
-            Writer.Close();
+            using (TextWriter Writer = new StreamWriter(path))
+                Serializer.Serialize(Writer, value);
         }
 
         /// <summary>
@@ -330,10 +329,8 @@ namespace LanlaZa.Xml
         {
             // Throws InvalidOperationException when the file's root element does not match T.
             XmlSerializer Serializer = new XmlSerializer(typeof(T));
-            TextReader Reader = new StreamReader(path);
-            T Ret = (T)Serializer.Deserialize(Reader);
-            Reader.Close();
-            return Ret; 
+            using (TextReader Reader = new StreamReader(path))
+                return (T)Serializer.Deserialize(Reader);
         }
     }
 }
