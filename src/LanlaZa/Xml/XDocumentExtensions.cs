@@ -55,13 +55,13 @@ namespace LanlaZa.Xml
         [DebuggerNonUserCode]
         public static double? SelectAttributeValue(this XNode node, string expression, IFormatProvider provider)
         {
-            XAttribute Value=node.SelectAttribute(expression);
-            if (Value == null)
+            XAttribute Attribute=node.SelectAttribute(expression);
+            if (Attribute == null)
                 return null;
             double result;
             // NumberStyles.Float accepts signs, a decimal point and exponents but no thousands
             // separators, e.g. "1.5e3" gives 1500 with an invariant provider.
-            if (double.TryParse(Value.Value, NumberStyles.Float, provider, out result))
+            if (double.TryParse(Attribute.Value, NumberStyles.Float, provider, out result))
                 return result;
             // Unparsable text is reported as null, the same as a missing attribute.
             return null;
